@@ -147,6 +147,7 @@ public class CostumerS : MonoBehaviour
         // The particle systems belong to the serve spot, not the customer, so they are fetched
         // here each time a spot is taken.
         Transform posX = gameS.cekPosServ();
+        posX.GetComponent<cosToServ>().isIsi = true;//spot dipake sampe costumer pergi
         Vector3 posKeTemp = posX.position;
         Vector3 rotKeTemp = posX.eulerAngles;
         partKoin = posX.GetChild(0).GetComponent<ParticleSystem>();
@@ -170,6 +171,7 @@ public class CostumerS : MonoBehaviour
     {//ketika sudah selesai di bikinin buah, atau waktu habis
         partAngry.Stop();
         partAngry.gameObject.SetActive(false);
+        partAngry.transform.parent.GetComponent<cosToServ>().isIsi = false;//spot kosong lagi
         balloonHide();
         anim.SetTrigger("Move");
         int a = Random.Range(0, 2);//random direction

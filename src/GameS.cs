@@ -196,6 +196,10 @@ public class GameS : MonoBehaviour
         {
             timeCurr -= Time.deltaTime;
             uiS.diplayTimer(timeCurr, GlobalVarS.timerMax);
+            if (timeCurr <= 0)
+            {//waktu abis, cek kelar kalau udah ga ada costumer
+                cekKelarGame();
+            }
         }
     }
     #endregion
@@ -322,7 +326,7 @@ public class GameS : MonoBehaviour
     public void cekKelarGame()
     {//list costumer kosong dan waktu juga udah abis
         // The day ends only when time is up and the last customer has walked off; the check runs
-        // from each customer's exit.
+        // from each customer's exit and once when the timer runs out.
         if (timeCurr <= 0 && arrCosServ.Count <= 0)
         {
             isGamekelar = true;
