@@ -111,7 +111,7 @@ public static class Play
                 CostumerS c = g.costumerM.arrCos[i].GetComponent<CostumerS>();
                 if (!c.gameObject.activeSelf) continue;
                 s.Append($"cos {i} {c.gameObject.name} at {c.transform.position}");
-                Transform spot = Enumerable.Range(0, 5).Select(k => g.arrPosServ.transform.GetChild(k))
+                Transform spot = Enumerable.Range(0, g.arrPosServ.transform.childCount).Select(k => g.arrPosServ.transform.GetChild(k))
                     .FirstOrDefault(k => Math.Abs(k.position.x - c.transform.position.x) + Math.Abs(k.position.z - c.transform.position.z) < .01f);
                 if (spot != null) s.Append(" on " + spot.gameObject.name);
                 if (c.BaloonReq.transform.localScale.x > 0) s.Append(" wants " + c.fruitReqImg.sprite.name);

@@ -85,7 +85,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A parent moves and turns its children with it; parents are not scaled.</summary>
+    /// <summary>A parent's position and rotation add to its children's; it neither swings them round nor scales them.</summary>
     public class Transform : Component
     {
         public Vector3 localPosition, localEulerAngles, localScale = new Vector3(1, 1, 1);
