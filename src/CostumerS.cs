@@ -200,8 +200,7 @@ public class CostumerS : MonoBehaviour
     {//ketika di klik oleh player
         if (isSiap && !isKelar && !gameS.isGamekelar)
         {
-            // Despite its name, this is true when a fruit is held, because the hand sprite is set.
-            if (gameS.slotInHandFruitIsNull())//cek tangan kosong atau ga
+            if (gameS.slotInHandFruitIsNotNull())//cek tangan kosong atau ga
             {
                 // The hand is emptied whether or not the fruit matches, so a wrong fruit is used
                 // up too.

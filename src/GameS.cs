@@ -292,7 +292,7 @@ public class GameS : MonoBehaviour
 
             // When a fruit is held, clicking another fruit does nothing; clicking the same one
             // puts it back.
-            if (!slotInHandFruitIsNull())
+            if (!slotInHandFruitIsNotNull())
             {//klo tangan kosong
                 SoundManager.instance.PlayAudioSFX("Pick");
                 uiS.displayFruitInHand(ke, fruitIc[ke]);
@@ -317,9 +317,8 @@ public class GameS : MonoBehaviour
         }
     }
 
-    public bool slotInHandFruitIsNull()
+    public bool slotInHandFruitIsNotNull()
     {
-        // True means a fruit is held, the opposite of what the name suggests.
         return (uiS.slotInHandFruit.sprite != null);
     }
 
