@@ -113,7 +113,7 @@ public class GameS : MonoBehaviour
 
     void createMap()
     {//tampilin map sesuai buat yg di kunci, by player progress
-        map = Instantiate(arrMapPref[GlobalVarS.LevelKeCurr], Vector3.zero, Quaternion.identity) as GameObject;
+        map = Instantiate(arrMapPref[GlobalVarS.LevelKeCurr], Vector3.zero, Quaternion.identity);
         map.transform.SetParent(envi.transform);
         map.transform.localPosition = Vector3.zero;
     }

@@ -39,7 +39,7 @@ public class UIS : MonoBehaviour
         targetT.text = Tcurr + "/" + GlobalVarS.targetMax;
         // The bar width is the share of the target reached, capped at 1 so extra coins do not
         // overflow the bar.
-        float pClen = (float)Tcurr * 1f / (float)GlobalVarS.targetMax * 1f;
+        float pClen = (float)Tcurr / GlobalVarS.targetMax;
         if (pClen > 1f) { pClen = 1f; }
         targetI.rectTransform.localScale = new Vector3(pClen, 1, 1);
     }
