@@ -92,14 +92,14 @@ public static class GameScene
         GameObject cosM = new GameObject("CostumerM") { tag = "CostumerM" };
         CostumerM costumerM = cosM.AddComponent<CostumerM>();
         costumerM.arrPosShow = new Transform[2];
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < costumerM.arrPosShow.Length; i++)
         {// left and right of the stall, facing it
             costumerM.arrPosShow[i] = Obj("PosShow " + i, cosM).transform;
             costumerM.arrPosShow[i].position = new Vector3(i * 16 - 8, 0, -2);
             costumerM.arrPosShow[i].eulerAngles = new Vector3(0, 90 - i * 180, 0);
         }
         costumerM.arrCos = new GameObject[6];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < costumerM.arrCos.Length; i++)
         {// model with Animator, balloon with the request, patience bar on its background
             GameObject cos = Obj(i % 2 == 0 ? "Male" : "Female", cosM, false);
             CostumerS cosS = cos.AddComponent<CostumerS>();

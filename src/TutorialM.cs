@@ -23,7 +23,7 @@ public class TutorialM : MonoBehaviour
             ke++;
             // Only the last step hides itself, after 2 s; earlier steps stay up until the next one
             // replaces their text.
-            if (ke == 4)
+            if (ke == isiT.Length)
             {//tutorial terakhir, 4x
                 Invoke("hideTut", 2f);
             }

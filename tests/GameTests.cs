@@ -73,7 +73,7 @@ public class GameTests
         Assert.Contains($"coins 0/{GlobalVarS.targetMax}  served 0", screen);
         Assert.Contains("popup: Day 2 - 1 open!", screen);
         Assert.Equal("Map 2", g.envi.transform.GetChild(0).gameObject.name);
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < GameScene.fruits.Length; i++)
         {// level 2 stage 1 opens 8 boxes
             Assert.Equal(i < 8, Box(g, i).GetComponent<Collider>().enabled);
             Assert.Equal(i < 8, Box(g, i).GetChild(0).gameObject.activeSelf);
