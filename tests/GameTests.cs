@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of the GameS scene, played through the scene of play/ as a player would.</summary>
+/// <summary>What the GameS scene does, played through the scene of play/ as a player would.</summary>
 public class GameTests
 {
     static readonly float timerMax;
